@@ -37,7 +37,7 @@ public class AccomodationItem : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		if (_accomodationInfo.ContractType == StaticGameData.AccomodationInfo.ContractTypeEnum.Own)
+		if (_accomodationInfo.ContractType == StaticGameData.AccomodationInfo.ContractTypeEnum.Buy)
 		{
 			var state = GameData.Accomodation.IsUnlocked(_accomodationInfo.Id) ? State.Checked : State.Unchecked;
 			SetState(state);
@@ -75,7 +75,7 @@ public class AccomodationItem : MonoBehaviour
 		icon.sprite = Resources.Load<Sprite>(_accomodationInfo.IconSource);
 		displayName.localizedKey = string.Format("AccomodationItem.{0}", _accomodationInfo.Id);
 
-		if (_accomodationInfo.ContractType == StaticGameData.AccomodationInfo.ContractTypeEnum.Own)
+		if (_accomodationInfo.ContractType == StaticGameData.AccomodationInfo.ContractTypeEnum.Buy)
 		{
 			cost.text = _accomodationInfo.Cost > 0
 				? string.Format("${0:n0}", _accomodationInfo.Cost)
@@ -134,7 +134,7 @@ public class AccomodationItem : MonoBehaviour
 	public void Tapped()
 	{
 		// Tapping owned housing that is already unlocked does nothing.
-		if (_accomodationInfo.ContractType == StaticGameData.AccomodationInfo.ContractTypeEnum.Own)
+		if (_accomodationInfo.ContractType == StaticGameData.AccomodationInfo.ContractTypeEnum.Buy)
 		{
 			if (!GameData.Accomodation.IsUnlocked(_accomodationInfo.Id))
 			{

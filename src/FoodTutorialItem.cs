@@ -62,9 +62,9 @@ public class FoodTutorialItem : TutorialItem
 
     void FoodPopup_StateChanged(object sender, EventArgs e)
     {
-        if (FoodPopup.State == PopupState.Shown)
+        if (FoodPopup.State == TabPopup.PopupState.Open)
         {
-            // Unsubscribed on first Shown, so later reopening the popup does not replay the
+            // Unsubscribed on first Open, so later reopening the popup does not replay the
             // callout.
             FoodPopup.StateChanged -= FoodPopup_StateChanged;
             

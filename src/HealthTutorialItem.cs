@@ -56,7 +56,7 @@ public class HealthTutorialItem : TutorialItem
 
     void HealthPopup_StateChanged(object sender, EventArgs e)
     {
-        if (HealthPopup.State == PopupState.Shown)
+        if (HealthPopup.State == TabPopup.PopupState.Open)
         {
             HealthPopup.StateChanged -= HealthPopup_StateChanged;
             

@@ -47,7 +47,7 @@ public class NewJobPopup: Popup {
 		if (GameData.Job.GetCurrent() == "company_ceo") {
 			GameObject.Find("Canvas/Container/Popups/GameOverWonPopup").GetComponent<Popup>().Show();
 			Analytics.TrackEvent("game_over", "won");
-			Social.ReportScore(GameData.Character.Age, "LEADERBOARD_ID", success => {});
+			Social.ReportScore(GameData.Character.Age, "YOUR_LEADERBOARD_ID", success => {});
 		} else {
 			var showInterstitialsConfigValue = FirebaseRemoteConfig.GetValue("show_interstitials");
 			if (showInterstitialsConfigValue.BooleanValue) {

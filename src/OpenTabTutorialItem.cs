@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Tutorial step that points a hand at a tab and advances once that tab's popup reaches the Showing
+/// Tutorial step that points a hand at a tab and advances once that tab's popup reaches the Open
 /// state.
 /// </summary>
 public class OpenTabTutorialItem : TutorialItem
@@ -64,7 +64,7 @@ public class OpenTabTutorialItem : TutorialItem
             });
 
         // Subscribed on every Show; the handler unsubscribes itself only after the popup is
-        // Showing, so showing this item twice without that would add the handler twice.
+        // Open, so showing this item twice without that would add the handler twice.
         Popup.StateChanged += JobPopup_StateChanged;
     }
 
@@ -94,7 +94,7 @@ public class OpenTabTutorialItem : TutorialItem
 
     void JobPopup_StateChanged(object sender, System.EventArgs e)
     {
-        if (Popup.State == TabPopup.PopupState.Showing)
+        if (Popup.State == TabPopup.PopupState.Open)
         {
             Popup.StateChanged -= JobPopup_StateChanged;
             // Next is ignored while the controller is still showing or hiding a step.

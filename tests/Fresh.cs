@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// A fresh start for each test, as a new launch of the game would have: the scene unloaded, every
+    /// static of the game and the stand-ins back to its initial value, and a new save file.
+    /// </summary>
+    public static class Fresh
+    {
+        public static string NewSaveFile()
+        {
+            return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+        }
+
+        /// <summary>Resets the process; the save file is kept when given (a restart on the same save).</summary>
+        public static void Reset(string saveFile = null)
+        {
+            Engine.Unload();
+            foreach (var assembly in new[] { typeof(GameData).Assembly, typeof(Engine).Assembly })
+            {
+                var types = assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
+                foreach (var type in types)
+                {
+                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                    }
+                }
+                foreach (var type in types)
+                {
+                    if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+                }
+            }
+            PlayerPrefs.FilePath = saveFile ?? NewSaveFile();
+        }
+
+        /// <summary>A new launch with the tutorial already played on this save.</summary>
+        public static Session LaunchAfterTutorial()
+        {
+            Reset();
+            PlayerPrefs.SetInt("has_show_tutorial", 1);
+            return Launch();
+        }
+
+        /// <summary>Loads the main scene through the host as the start does.</summary>
+        public static Session Launch()
+        {
+            var session = new Session(TextWriter.Null);
+            session.Start();
+            return session;
+        }
+    }
+}
