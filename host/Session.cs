@@ -11,7 +11,7 @@ namespace Host
     /// <summary>
     /// A player's session on the main scene: takes typed commands (tap PATH, type PATH TEXT,
     /// wait SECONDS, quit), runs a short while of frames after each, and prints what changed for the
-    /// player: texts (path: text), bar fills, objects shown or hidden, and the stand-ins' reports.
+    /// player: texts (path: text), images and bar fills, objects shown or hidden, and the stand-ins' reports.
     /// </summary>
     public class Session
     {
@@ -127,7 +127,7 @@ namespace Host
             }
         }
 
-        /// <summary>What the player sees now: shown objects, their texts and bar fills.</summary>
+        /// <summary>What the player sees now: shown objects, their texts, images and bar fills.</summary>
         public static Dictionary<string, string> Snapshot()
         {
             var seen = new Dictionary<string, string>();
@@ -143,6 +143,7 @@ namespace Host
                 var text = go.GetComponent<Text>();
                 if (text != null && !string.IsNullOrEmpty(text.text)) seen[pair.Key] = text.text;
                 var image = go.GetComponent<Image>();
+                if (image != null && image.sprite != null) seen[pair.Key + " #sprite"] = "[" + image.sprite.name + "]";
                 if (image != null && go.name == "Fill") seen[pair.Key + " #fill"] = string.Format(CultureInfo.InvariantCulture, "{0:0}%", image.fillAmount * 100);
             }
             return seen;
@@ -162,7 +163,7 @@ namespace Host
                     // On the first screen only the shown panels (those with a CanvasGroup) are listed.
                     if (before != null || (pair.Value == "shown" && Resolve(path).GetComponent<CanvasGroup>() != null)) _output.WriteLine(pair.Value + ": " + path);
                 }
-                else if (pair.Key.EndsWith(" #fill")) _output.WriteLine(pair.Key.Replace(" #fill", "") + ": " + pair.Value);
+                else if (pair.Key.EndsWith(" #fill") || pair.Key.EndsWith(" #sprite")) _output.WriteLine(pair.Key.Substring(0, pair.Key.LastIndexOf(" #")) + ": " + pair.Value);
                 else _output.WriteLine(pair.Key + ": " + pair.Value.Replace("\n", " | "));
             }
             _shown = now;

@@ -23,6 +23,7 @@ namespace UnityEngine
         bool _isDone;
         string _text = "";
         string _error;
+        Task _request;
 
         public string url { get; private set; }
 
@@ -40,7 +41,7 @@ namespace UnityEngine
                 }
                 target = setting.Trim() + url.Substring(OfferWallAddress.Length);
             }
-            Task.Run(() => Fetch(target));
+            _request = Task.Run(() => Fetch(target));
         }
 
         async Task Fetch(string target)
@@ -91,9 +92,15 @@ namespace UnityEngine
             get { lock (_lock) return _error; }
         }
 
+        /// <summary>Frames run on simulated time, far faster than a real request: a coroutine waiting on
+        /// this holds its frame until the request ends (at most the client's timeout).</summary>
         public override bool keepWaiting
         {
-            get { return !isDone; }
+            get
+            {
+                if (_request != null) _request.Wait();
+                return !isDone;
+            }
         }
     }
 }
