@@ -41,7 +41,7 @@ namespace Spine
 
         // Queues the named animation on a track after what is already there; on an empty track
         // it starts at once, after its delay. A queued entry starts (after its delay) when the one
-        // before it ends; a looping entry never ends, so nothing queued behind one starts.
+        // before it ends; a looping entry ends at the end of a loop once something is queued behind it.
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
             if (trackIndex < 0) throw new ArgumentOutOfRangeException("trackIndex");
@@ -64,8 +64,8 @@ namespace Spine
             return entry;
         }
 
-        // Advances every track by delta seconds. A non-looping entry leaves its track when its
-        // animation's duration is reached; the next queued entry (or null) takes the slot and
+        // Advances every track by delta seconds. A non-looping entry, or a looping one with an entry
+        // queued behind it, leaves its track when its animation's duration is reached; the next queued entry (or null) takes the slot and
         // gets the time left over.
         public void Update(float delta)
         {
@@ -74,7 +74,7 @@ namespace Spine
                 TrackEntry entry = Tracks.Items[i];
                 if (entry == null) continue;
                 entry.trackTime += delta;
-                while (entry != null && !entry.loop && entry.trackTime >= entry.Animation.Duration)
+                while (entry != null && (!entry.loop || entry.next != null) && entry.trackTime >= entry.Animation.Duration)
                 {
                     float left = entry.trackTime - entry.Animation.Duration;
                     TrackEntry next = entry.next;
