@@ -37,10 +37,21 @@ namespace Tests
                 }
                 foreach (var type in types)
                 {
-                    if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+                    if (type.TypeInitializer != null) RunCctor(type.TypeInitializer);
                 }
             }
             PlayerPrefs.FilePath = saveFile ?? NewSaveFile();
+        }
+
+        static void RunCctor(System.Reflection.ConstructorInfo cctor)
+        {
+            var dm = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, typeof(Fresh).Module, true);
+            var il = dm.GetILGenerator();
+            il.Emit(System.Reflection.Emit.OpCodes.Ldc_I8, (long)cctor.MethodHandle.GetFunctionPointer());
+            il.Emit(System.Reflection.Emit.OpCodes.Conv_I);
+            il.EmitCalli(System.Reflection.Emit.OpCodes.Calli, System.Reflection.CallingConventions.Standard, null, null, null);
+            il.Emit(System.Reflection.Emit.OpCodes.Ret);
+            ((Action)dm.CreateDelegate(typeof(Action)))();
         }
 
         /// <summary>A new launch with the tutorial already played on this save.</summary>
