@@ -112,17 +112,6 @@ namespace Firebase.RemoteConfig
             }
         }
 
-        /// <summary>Clears defaults, fetched and active values (tests).</summary>
-        public static void Reset()
-        {
-            lock (_lock)
-            {
-                _defaults = new Dictionary<string, string>();
-                _fetched = null;
-                _active = new Dictionary<string, string>();
-            }
-        }
-
         static string ToConfigString(object value)
         {
             if (value == null) return "";

@@ -70,15 +70,6 @@ namespace GooglePlayGames
             return Instance;
         }
 
-        /// <summary>Drops the instance (signed out, nothing recorded) and deactivates it (tests).</summary>
-        public static void Reset()
-        {
-            if (_instance != null && Social.Active == _instance) Social.Active = null;
-            _instance = null;
-            _configuration = null;
-            PlayGamesLocalUser.ClearPending();
-        }
-
         public ILocalUser localUser
         {
             get { return _localUser; }
@@ -141,8 +132,6 @@ namespace GooglePlayGames
     /// </summary>
     public class PlayGamesLocalUser : ILocalUser
     {
-        static List<Action> _pending = new List<Action>();
-
         public bool authenticated { get; private set; }
 
         internal PlayGamesLocalUser()
@@ -151,7 +140,7 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            _pending.Add(() =>
+            Engine.RunNextFrame(() =>
             {
                 if (!authenticated)
                 {
@@ -160,34 +149,6 @@ namespace GooglePlayGames
                 }
                 if (callback != null) callback(true);
             });
-            // Re-subscribing each time keeps delivery working if the engine cleared its handlers.
-            Engine.FrameUpdated -= OnFrame;
-            Engine.FrameUpdated += OnFrame;
-        }
-
-        internal static void ClearPending()
-        {
-            _pending.Clear();
-            Engine.FrameUpdated -= OnFrame;
-        }
-
-        static void OnFrame(float deltaTime)
-        {
-            var due = _pending;
-            _pending = new List<Action>();
-            Engine.FrameUpdated -= OnFrame;
-            foreach (var action in due)
-            {
-                // A listener's exception is the game's: logged, as Unity does, and the rest go on.
-                try
-                {
-                    action();
-                }
-                catch (Exception e)
-                {
-                    Engine.LogError(e);
-                }
-            }
         }
     }
 }

@@ -21,63 +21,6 @@ namespace Heyzap
             Flags = flags;
             Started = true;
         }
-
-        /// <summary>
-        /// Clears every Heyzap stand-in state (tests): not started, no banner, no fetched ads,
-        /// no listeners, no pending listener calls.
-        /// </summary>
-        public static void Reset()
-        {
-            PublisherId = null;
-            Flags = 0;
-            Started = false;
-            HZBannerAd.Reset();
-            HZInterstitialAd.Reset();
-            HZIncentivizedAd.Reset();
-            NextFrame.Clear();
-        }
-    }
-
-    /// <summary>
-    /// Display listener events, like the SDK's, reach the game on the main thread on the next frame
-    /// (after the call that caused them), never inside that call.
-    /// </summary>
-    internal static class NextFrame
-    {
-        static List<Action> _pending = new List<Action>();
-
-        public static void Post(Action action)
-        {
-            _pending.Add(action);
-            // Re-subscribing each time keeps delivery working if the engine cleared its handlers.
-            Engine.FrameUpdated -= OnFrame;
-            Engine.FrameUpdated += OnFrame;
-        }
-
-        public static void Clear()
-        {
-            _pending.Clear();
-            Engine.FrameUpdated -= OnFrame;
-        }
-
-        static void OnFrame(float deltaTime)
-        {
-            var due = _pending;
-            _pending = new List<Action>();
-            Engine.FrameUpdated -= OnFrame;
-            foreach (var action in due)
-            {
-                // A listener's exception is the game's: logged, as Unity does, and the rest go on.
-                try
-                {
-                    action();
-                }
-                catch (Exception e)
-                {
-                    Engine.LogError(e);
-                }
-            }
-        }
     }
 
     public class HZBannerShowOptions
@@ -120,7 +63,7 @@ namespace Heyzap
             _shown = options;
             Engine.Report("ad: banner shown at " + options.Position);
             var listener = _listener;
-            if (listener != null) NextFrame.Post(() => listener("loaded", DefaultTag));
+            if (listener != null) Engine.RunNextFrame(() => listener("loaded", DefaultTag));
         }
 
         /// <summary>
@@ -145,12 +88,6 @@ namespace Heyzap
             rect = new Rect(x, y, width, height);
             return true;
         }
-
-        internal static void Reset()
-        {
-            _listener = null;
-            _shown = null;
-        }
     }
 
     /// <summary>
@@ -160,8 +97,6 @@ namespace Heyzap
     public static class HZInterstitialAd
     {
         static bool _fetched;
-
-        public static int ShownCount { get; private set; }
 
         public static void Fetch()
         {
@@ -180,14 +115,7 @@ namespace Heyzap
                 Engine.Report("ad: no interstitial available");
                 return;
             }
-            ShownCount++;
             Engine.Report("ad: interstitial shown");
-        }
-
-        internal static void Reset()
-        {
-            _fetched = false;
-            ShownCount = 0;
         }
     }
 
@@ -208,8 +136,6 @@ namespace Heyzap
 
         static AdDisplayListener _listener;
         static bool _fetched;
-
-        public static int ShownCount { get; private set; }
 
         public static void SetDisplayListener(AdDisplayListener listener)
         {
@@ -234,17 +160,9 @@ namespace Heyzap
                 Engine.Report("ad: no rewarded video available");
                 return;
             }
-            ShownCount++;
             Engine.Report("ad: rewarded video watched (" + tag + ")");
             var listener = _listener;
-            if (listener != null) NextFrame.Post(() => listener("incentivized_result_complete", tag));
-        }
-
-        internal static void Reset()
-        {
-            _listener = null;
-            _fetched = false;
-            ShownCount = 0;
+            if (listener != null) Engine.RunNextFrame(() => listener("incentivized_result_complete", tag));
         }
     }
 }

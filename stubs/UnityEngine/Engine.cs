@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly List<Component> _pendingStart = new List<Component>();
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         static readonly List<Object> _pendingDestroy = new List<Object>();
+        static List<Action> _nextFrame = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
         public static string SceneName { get; private set; }
@@ -77,6 +78,19 @@ namespace UnityEngine
                 if (IsRunning(component) && component.started) Send(component, "Update");
             }
             RunCoroutines();
+            var due = _nextFrame;
+            _nextFrame = new List<Action>();
+            foreach (var action in due)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    LogError(e);
+                }
+            }
             try
             {
                 if (FrameUpdated != null) FrameUpdated(FrameTime);
@@ -86,6 +100,13 @@ namespace UnityEngine
                 LogError(e);
             }
             FlushDestroyed();
+        }
+
+        /// <summary>Runs the action on the next frame, on the game's thread, as the services' callbacks
+        /// arrive in Unity; an exception it throws is logged and the frame goes on.</summary>
+        public static void RunNextFrame(Action action)
+        {
+            _nextFrame.Add(action);
         }
 
         /// <summary>A tap on a button: nothing happens when it is inactive, disabled or not interactable
@@ -119,6 +140,7 @@ namespace UnityEngine
             _pendingStart.Clear();
             _coroutines.Clear();
             _pendingDestroy.Clear();
+            _nextFrame.Clear();
             IsLoaded = false;
         }
 
