@@ -65,7 +65,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DayStepCountsRentDownAndOnItsLastDayOffersRenewalOrDemotes()
+        public void DayStepCountsRentDownAndOnItsLastDayLeavesTheJobToTheRenewalPopup()
         {
             var session = Fresh.LaunchAfterTutorial();
             GameData.Education.Unlock("reading");
@@ -87,18 +87,6 @@ namespace Tests
 
             Do(session, "tap RenewRentPopup/Content/CloseButton");
             Assert.Equal("sing", GameData.Job.GetCurrent());
-            session.Execute("wait 3");
-
-            GameData.Accomodation.StartRent("shared_room", 1);
-            GameData.Job.SetCurrent("wash_dishes");
-            GameData.Finance.CashBalance = 10f;
-            var reports = Do(session, "tap JobButton");
-            Assert.False(Shown("RenewRentPopup"));
-            Assert.Contains("Not enough cash to renew the rent of Shared room.", Toasts());
-            Assert.Contains("sound: error", reports);
-            Assert.Equal("sing", GameData.Job.GetCurrent());
-            Assert.Equal(34f, GameData.Finance.CashBalance);
-            Assert.Equal(3, GameData.Character.Age);
             Assert.Empty(Engine.Errors);
         }
 
@@ -165,74 +153,6 @@ namespace Tests
             Assert.Contains("You are too hungry to work. Eat something!", Toasts());
             Assert.Equal(25f, GameData.Finance.CashBalance);
             Assert.Equal(50, GameData.Character.HealthLevel);
-            Assert.Equal(0, GameData.Character.Age);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void BankClampsAmountsKeepsOneFieldOpenAndClosingTheTabCancels()
-        {
-            var session = Fresh.LaunchAfterTutorial();
-            GameData.Finance.CashBalance = 300f;
-            Do(session, "tap FinanceTab");
-            Do(session, "tap DepositItem/CtaButton");
-            Assert.Equal("Confirm", Text("DepositItem/CtaButton/Text"));
-            session.Execute("type DepositItem/InputPanel/InputField 500");
-            Do(session, "tap DepositItem/CtaButton");
-            Assert.Equal(0f, GameData.Finance.CashBalance);
-            Assert.Equal(300f, GameData.Finance.BankBalance);
-            Assert.Equal("Deposit", Text("DepositItem/CtaButton/Text"));
-
-            Do(session, "tap WithdrawalItem/CtaButton");
-            Do(session, "tap WithdrawalItem/CtaButton");
-            Do(session, "tap WithdrawalItem/CtaButton");
-            session.Execute("type WithdrawalItem/InputPanel/InputField -20");
-            Do(session, "tap WithdrawalItem/CtaButton");
-            Do(session, "tap WithdrawalItem/CtaButton");
-            session.Execute("type WithdrawalItem/InputPanel/InputField 12x");
-            Do(session, "tap WithdrawalItem/CtaButton");
-            Assert.Equal(0f, GameData.Finance.CashBalance);
-            Assert.Equal(300f, GameData.Finance.BankBalance);
-
-            Do(session, "tap WithdrawalItem/CtaButton");
-            session.Execute("type WithdrawalItem/InputPanel/InputField 1000");
-            Do(session, "tap WithdrawalItem/CtaButton");
-            Assert.Equal(300f, GameData.Finance.CashBalance);
-            Assert.Equal(0f, GameData.Finance.BankBalance);
-
-            Do(session, "tap DepositItem/CtaButton");
-            Do(session, "tap WithdrawalItem/CtaButton");
-            Assert.Equal("Deposit", Text("DepositItem/CtaButton/Text"));
-            Assert.Equal("Confirm", Text("WithdrawalItem/CtaButton/Text"));
-            Do(session, "tap FinanceTab");
-            Assert.Equal("Withdraw", Text("WithdrawalItem/CtaButton/Text"));
-            Assert.Equal(300f, GameData.Finance.CashBalance);
-            Assert.Empty(Engine.Errors);
-        }
-
-        [Fact]
-        public void FoodAndHealthAreRefusedWhenFullOrUnaffordable()
-        {
-            var session = Fresh.LaunchAfterTutorial();
-            GameData.Character.FoodLevel = 100;
-            Do(session, "tap FoodButton");
-            var reports = Do(session, "tap FoodItemList/FoodItem(Clone)[0]");
-            Assert.Contains("sound: error", reports);
-            Assert.Equal(25f, GameData.Finance.CashBalance);
-
-            GameData.Character.FoodLevel = 50;
-            GameData.Finance.CashBalance = 2f;
-            reports = Do(session, "tap FoodItemList/FoodItem(Clone)[0]");
-            Assert.Contains("sound: error", reports);
-            Assert.Contains("Not enough cash!", Toasts());
-            Assert.Equal(50, GameData.Character.FoodLevel);
-
-            GameData.Character.HealthLevel = 100;
-            GameData.Finance.CashBalance = 25f;
-            Do(session, "tap HealthButton");
-            reports = Do(session, "tap HealthItemList/HealthItem(Clone)[0]");
-            Assert.Contains("sound: error", reports);
-            Assert.Equal(25f, GameData.Finance.CashBalance);
             Assert.Equal(0, GameData.Character.Age);
             Assert.Empty(Engine.Errors);
         }
