@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -54,12 +55,33 @@ namespace Tests
             ((Action)dm.CreateDelegate(typeof(Action)))();
         }
 
-        /// <summary>A new launch with the tutorial already played on this save.</summary>
-        public static Session LaunchAfterTutorial()
+        /// <summary>A new launch with the tutorial already played on this save, and what else the
+        /// save is given first.</summary>
+        public static Session LaunchAfterTutorial(Action save = null)
         {
             Reset();
             PlayerPrefs.SetInt("has_show_tutorial", 1);
+            if (save != null) save();
             return Launch();
+        }
+
+        /// <summary>Runs the player's commands (each tapped or typed path must exist) and gives what was
+        /// reported meanwhile.</summary>
+        public static List<string> Do(Session session, params string[] commands)
+        {
+            int from = Engine.Reports.Count;
+            foreach (var command in commands)
+            {
+                var parts = command.Split(' ');
+                if (parts[0] == "tap" || parts[0] == "type") Assert.NotNull(Session.Resolve(parts[1]));
+                session.Execute(command);
+            }
+            return Engine.Reports.Skip(from).ToList();
+        }
+
+        public static string Text(string path)
+        {
+            return Session.Resolve(path).GetComponent<UnityEngine.UI.Text>().text;
         }
 
         /// <summary>Loads the main scene through the host as the start does.</summary>

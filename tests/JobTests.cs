@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Fresh;
 
 namespace Tests;
 
@@ -20,14 +21,6 @@ public class JobTests
 {
     const string Board = "YOUR_LEADERBOARD_ID", Cash = "CurrencyIndicator/Amount", Age = "AgeIndicator", Work = "CurrentJobIndicator",
         Home = "CurrentAccomodationIndicator/AccomodationName", RentDays = "RemainingRentContainer/Value";
-
-    static Session LaunchWith(Action save)
-    {
-        Fresh.Reset();
-        PlayerPrefs.SetInt("has_show_tutorial", 1);
-        save();
-        return Fresh.Launch();
-    }
 
     static string Ids(params string[] ids) => "[" + string.Join(",", ids.Select(id => "{\"id\":\"" + id + "\"}")) + "]";
 
@@ -44,16 +37,7 @@ public class JobTests
         PlayerPrefs.SetString("education_items", Ids(education));
     }
 
-    static List<string> Do(Session session, params string[] commands)
-    {
-        int from = Engine.Reports.Count;
-        foreach (var command in commands) session.Execute(command);
-        return Engine.Reports.Skip(from).ToList();
-    }
-
     static GameObject At(string path) => Session.Resolve(path);
-
-    static string Text(string path) => At(path).GetComponent<Text>().text;
 
     static TabPopup Tab(string path) => At(path).GetComponent<TabPopup>();
 
@@ -97,7 +81,7 @@ public class JobTests
     [Fact]
     public void Job02_WorkADay()
     {
-        var session = LaunchWith(() => PlayerPrefs.SetInt("char_score", 0));
+        var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetInt("char_score", 0));
 
         var reports = Do(session, "tap JobButton", "wait 1");
         Assert.Contains("sound: work", reports);
@@ -126,7 +110,7 @@ public class JobTests
     [Fact]
     public void Job03_DayStep()
     {
-        var session = LaunchWith(() =>
+        var session = Fresh.LaunchAfterTutorial(() =>
         {
             Job("wash_dishes", "reading");
             Places("shared_room", 2);
@@ -200,7 +184,7 @@ public class JobTests
     [Fact]
     public void Job06_BuyEducation()
     {
-        var session = LaunchWith(() => PlayerPrefs.SetFloat("cash_balance", 100f));
+        var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetFloat("cash_balance", 100f));
 
         var reports = Do(session, "tap EducationTab", "tap EducationItem(Clone)[0]");
         Assert.Contains("sound: unlock", reports);
@@ -221,7 +205,7 @@ public class JobTests
     [Fact]
     public void Job07_BuyTransport()
     {
-        var session = LaunchWith(() => PlayerPrefs.SetFloat("cash_balance", 200f));
+        var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetFloat("cash_balance", 200f));
 
         var reports = Do(session, "tap TransportTab", "tap TransportItem(Clone)[1]");
         Assert.Contains("sound: error", reports);
@@ -244,7 +228,7 @@ public class JobTests
     [Fact]
     public void Job08_Accommodation()
     {
-        var session = LaunchWith(() => PlayerPrefs.SetFloat("cash_balance", 200f));
+        var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetFloat("cash_balance", 200f));
 
         var reports = Do(session, "tap AccomodationTab", "tap AccomodationItem(Clone)[1]");
         Assert.Contains("sound: rent", reports);
@@ -279,7 +263,7 @@ public class JobTests
         Environment.SetEnvironmentVariable("REMOTE_CONFIG", "{\"show_interstitials\":true,\"show_interstitials_interval\":0}");
         try
         {
-            var session = LaunchWith(() => PlayerPrefs.SetString("education_items", Ids("reading")));
+            var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetString("education_items", Ids("reading")));
             var clock = Stopwatch.StartNew();
             while (!FirebaseRemoteConfig.GetValue("show_interstitials").BooleanValue && clock.ElapsedMilliseconds < 2000) System.Threading.Thread.Sleep(10);
 
@@ -317,7 +301,7 @@ public class JobTests
     [Fact]
     public void Job10_Win()
     {
-        var session = LaunchWith(() => Ceo("director"));
+        var session = Fresh.LaunchAfterTutorial(() => Ceo("director"));
         Assert.False(At("GameOverWonPopup").activeSelf);
 
         var reports = Do(session, "tap JobTab", "tap JobItem(Clone)[10]", "wait 2");
@@ -332,7 +316,7 @@ public class JobTests
         Assert.Empty(GameData.Education.UnlockedList);
         Assert.Equal(new[] { "parents" }, GameData.Accomodation.UnlockedList);
 
-        LaunchWith(() => Ceo("company_ceo"));
+        Fresh.LaunchAfterTutorial(() => Ceo("company_ceo"));
         Assert.True(At("GameOverWonPopup").activeSelf);
         Assert.Equal("You became a company CEO in 2 years and 70 days!", Text("GameOverWonPopup/Content/CompletionTimeText"));
         Assert.Empty(Engine.Errors);
@@ -341,7 +325,7 @@ public class JobTests
     [Fact]
     public void Job11_Bank()
     {
-        var session = LaunchWith(() => PlayerPrefs.SetFloat("cash_balance", 500f));
+        var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetFloat("cash_balance", 500f));
 
         Do(session, "tap FinanceTab");
         Assert.Equal("2.5% interest every 30 days", Text("InterestHeadingValue"));
@@ -383,7 +367,7 @@ public class JobTests
             Places("shared_room", 1);
             PlayerPrefs.SetFloat("cash_balance", 500f);
         };
-        var session = LaunchWith(save);
+        var session = Fresh.LaunchAfterTutorial(save);
         Do(session, "tap JobButton");
         Assert.True(At("RenewRentPopup").activeSelf);
         Assert.Equal("The rent of <size=50><i>\"Shared room\"</i></size> ends today. Renew it for another 30 days?", Text("RenewRentPopup/Content/BodyText"));
@@ -395,7 +379,7 @@ public class JobTests
         Assert.Equal("30 days left", Text(RentDays));
         Assert.Equal("Dishwasher", Text(Work));
 
-        session = LaunchWith(save);
+        session = Fresh.LaunchAfterTutorial(save);
         Do(session, "tap JobButton", "tap RenewRentPopup/Content/CloseButton");
         Assert.False(At("RenewRentPopup").activeSelf);
         Assert.Equal(524f, GameData.Finance.CashBalance);
@@ -537,7 +521,7 @@ public class JobTests
     [Fact]
     public void Job18_Review()
     {
-        var session = LaunchWith(() => Ceo("company_ceo"));
+        var session = Fresh.LaunchAfterTutorial(() => Ceo("company_ceo"));
 
         var reports = Do(session, "tap ReviewButton");
         Assert.Contains("url: https://play.google.com/store/apps/details?id=com.bralanex.LifeForPou", reports);
@@ -606,7 +590,7 @@ public class JobTests
     [Fact]
     public void Job21_Analytics()
     {
-        var session = LaunchWith(() => PlayerPrefs.SetFloat("cash_balance", 100f));
+        var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetFloat("cash_balance", 100f));
 
         Do(session, "tap EducationTab", "tap EducationItem(Clone)[0]", "tap JobTab", "tap JobItem(Clone)[1]", "wait 2",
            "tap FinanceTab", "tap DepositItem/CtaButton", "type DepositItem/InputPanel/InputField 10", "tap DepositItem/CtaButton", "quit");
@@ -640,7 +624,7 @@ public class JobTests
     [Fact]
     public void Job23_Indicators()
     {
-        var session = LaunchWith(() =>
+        var session = Fresh.LaunchAfterTutorial(() =>
         {
             PlayerPrefs.SetInt("char_age", 364);
             PlayerPrefs.SetInt("char_score", 1234);
@@ -675,7 +659,7 @@ public class JobTests
     [Fact]
     public void Job24_Toasts()
     {
-        var session = LaunchWith(() =>
+        var session = Fresh.LaunchAfterTutorial(() =>
         {
             Places("shared_room", 1);
             PlayerPrefs.SetInt("char_age", 30);
@@ -735,7 +719,7 @@ public class JobTests
     [Fact]
     public void Job26_SaveAndResume()
     {
-        var session = LaunchWith(() => PlayerPrefs.SetFloat("cash_balance", 500f));
+        var session = Fresh.LaunchAfterTutorial(() => PlayerPrefs.SetFloat("cash_balance", 500f));
         var saveFile = PlayerPrefs.FilePath;
         Do(session, "tap EducationTab", "tap EducationItem(Clone)[0]", "tap JobTab", "tap JobItem(Clone)[1]", "wait 2",
            "tap AccomodationTab", "tap AccomodationItem(Clone)[1]", "tap JobButton");

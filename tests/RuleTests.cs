@@ -4,25 +4,12 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Fresh;
 
 namespace Tests
 {
     public class RuleTests
     {
-        static List<string> Do(Session session, string command)
-        {
-            var path = command.Split(' ')[1];
-            Assert.NotNull(Session.Resolve(path));
-            Engine.Reports.Clear();
-            session.Execute(command);
-            return Engine.Reports.ToList();
-        }
-
-        static string Text(string path)
-        {
-            return Session.Resolve(path).GetComponent<Text>().text;
-        }
-
         static List<string> Toasts()
         {
             return Session.Resolve("Canvas/Container/Toasts").GetComponentsInChildren<Toast>().Select(t => t.TextLabel.text).ToList();
