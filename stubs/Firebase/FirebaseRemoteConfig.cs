@@ -40,31 +40,16 @@ namespace Firebase.RemoteConfig
         public static Task FetchAsync()
         {
             string json = Environment.GetEnvironmentVariable(Setting);
-            if (string.IsNullOrWhiteSpace(json))
-            {
-                return Task.CompletedTask;
-            }
-
+            if (string.IsNullOrWhiteSpace(json)) return Task.CompletedTask;
             var fetched = new Dictionary<string, string>();
             try
             {
                 using (var document = JsonDocument.Parse(json))
                 {
-                    if (document.RootElement.ValueKind != JsonValueKind.Object)
-                    {
-                        throw new FormatException(Setting + " must hold a JSON object");
-                    }
                     foreach (var property in document.RootElement.EnumerateObject())
                     {
                         var value = property.Value;
-                        switch (value.ValueKind)
-                        {
-                            case JsonValueKind.True: fetched[property.Name] = "true"; break;
-                            case JsonValueKind.False: fetched[property.Name] = "false"; break;
-                            case JsonValueKind.String: fetched[property.Name] = value.GetString(); break;
-                            case JsonValueKind.Number: fetched[property.Name] = value.GetRawText(); break;
-                            default: throw new FormatException(Setting + ": " + property.Name + " must be a bool, number or string");
-                        }
+                        fetched[property.Name] = value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();
                     }
                 }
             }
@@ -73,7 +58,6 @@ namespace Firebase.RemoteConfig
                 Engine.Report("remote config: fetch failed (" + e.Message + ")");
                 return Task.FromException(e);
             }
-
             lock (_lock)
             {
                 _fetched = fetched;
@@ -143,13 +127,8 @@ namespace Firebase.RemoteConfig
                 if (_value == null) return false;
                 switch (_value.Trim().ToLowerInvariant())
                 {
-                    case "1": case "true": case "t": case "yes": case "y": case "on": return true;
-                    case "0": case "false": case "f": case "no": case "n": case "off": case "": return false;
-                }
-                double number;
-                if (double.TryParse(_value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-                {
-                    return number != 0;
+                    case "true": case "1": return true;
+                    case "false": case "0": case "": return false;
                 }
                 throw new FormatException("remote config: " + _key + " = \"" + _value + "\" is not a boolean");
             }
@@ -157,21 +136,7 @@ namespace Firebase.RemoteConfig
 
         public long LongValue
         {
-            get
-            {
-                if (_value == null) return 0;
-                string text = _value.Trim();
-                long whole;
-                if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole)) return whole;
-                double number;
-                if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) return (long)number;
-                switch (text.ToLowerInvariant())
-                {
-                    case "true": return 1;
-                    case "false": return 0;
-                }
-                throw new FormatException("remote config: " + _key + " = \"" + _value + "\" is not a number");
-            }
+            get { return _value == null ? 0 : long.Parse(_value.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture); }
         }
     }
 }

@@ -10,40 +10,26 @@ using System.Threading.Tasks;
 namespace OfferWall
 {
     /// <summary>
-    /// One server at a time. Any GET under its address answers {"apps":[{"title","desc","urlApp"},
-    /// ...]} with the first cnt apps (query parameter cnt, all when missing or not a number) of
-    /// apps.json, a JSON array of such apps beside the Stubs assembly.
+    /// Any GET under its address answers {"apps":[{"title","desc","urlApp"}, ...]} with the first
+    /// cnt apps (query parameter cnt, all when missing) of apps.json, copied beside the stand-ins.
     /// </summary>
     public static class OfferWallServer
     {
         public const string Setting = "OFFERWALL_URL";
 
-        static readonly object _lock = new object();
         static HttpListener _listener;
-
-        /// <summary>The address the server listens on (scheme, host, port), null when stopped.</summary>
-        public static string Prefix { get; private set; }
 
         /// <summary>Requests answered since the start.</summary>
         public static int RequestCount { get; private set; }
 
-        public static bool IsRunning
-        {
-            get { lock (_lock) return _listener != null; }
-        }
-
-        /// <summary>
-        /// Starts the server when OFFERWALL_URL is set to a loopback http URL with a port (e.g.
-        /// http://127.0.0.1:8765/offerwall). Returns whether it runs.
-        /// </summary>
+        /// <summary>Starts the server when OFFERWALL_URL is a loopback URL
+        /// (e.g. http://127.0.0.1:8765/offerwall); returns whether it runs.</summary>
         public static bool StartFromSetting()
         {
             string setting = Environment.GetEnvironmentVariable(Setting);
             Uri uri;
-            if (string.IsNullOrWhiteSpace(setting) || !Uri.TryCreate(setting.Trim(), UriKind.Absolute, out uri)) return false;
-            if (uri.Scheme != Uri.UriSchemeHttp || !uri.IsLoopback) return false;
-            if (IsRunning) return true;
-            Start(setting.Trim());
+            if (!Uri.TryCreate(setting, UriKind.Absolute, out uri) || !uri.IsLoopback) return false;
+            Start(setting);
             return true;
         }
 
@@ -52,35 +38,23 @@ namespace OfferWall
         {
             var uri = new Uri(url);
             if (!uri.IsLoopback) throw new ArgumentException("the offer-wall stand-in listens on loopback only: " + url);
-            string prefix = uri.Scheme + "://" + uri.Authority + "/";
-            lock (_lock)
-            {
-                if (_listener != null) throw new InvalidOperationException("the offer-wall stand-in already runs at " + Prefix);
-                var listener = new HttpListener();
-                listener.Prefixes.Add(prefix);
-                listener.Start();
-                _listener = listener;
-                Prefix = prefix;
-                RequestCount = 0;
-                Task.Run(() => Serve(listener));
-            }
+            var listener = new HttpListener();
+            listener.Prefixes.Add(uri.Scheme + "://" + uri.Authority + "/");
+            listener.Start();
+            _listener = listener;
+            RequestCount = 0;
+            Task.Run(() => Serve(listener));
         }
 
         public static void Stop()
         {
-            HttpListener listener;
-            lock (_lock)
-            {
-                listener = _listener;
-                _listener = null;
-                Prefix = null;
-            }
-            if (listener != null) listener.Close();
+            if (_listener != null) _listener.Close();
+            _listener = null;
         }
 
         static async Task Serve(HttpListener listener)
         {
-            while (true)
+            while (listener.IsListening)
             {
                 HttpListenerContext context;
                 try
@@ -91,75 +65,23 @@ namespace OfferWall
                 {
                     return; // stopped
                 }
-                try
-                {
-                    Answer(context);
-                }
-                catch (Exception)
-                {
-                    // The client went away; keep serving.
-                }
+                byte[] body = Encoding.UTF8.GetBytes(AppsResponse(context.Request.QueryString["cnt"]));
+                RequestCount++;
+                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentLength64 = body.Length;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
             }
         }
 
-        static void Answer(HttpListenerContext context)
+        static string AppsResponse(string cnt)
         {
-            var response = context.Response;
-            int status = 200;
-            string body;
-            if (context.Request.HttpMethod != "GET")
-            {
-                status = 405;
-                body = "{\"error\":\"GET only\"}";
-            }
-            else
-            {
-                try
-                {
-                    body = AppsResponse(context.Request.QueryString["cnt"]);
-                }
-                catch (Exception e)
-                {
-                    status = 500;
-                    body = new JsonObject { ["error"] = e.Message }.ToJsonString();
-                }
-            }
-            lock (_lock) RequestCount++;
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
-            response.StatusCode = status;
-            response.ContentType = "application/json; charset=utf-8";
-            response.ContentLength64 = bytes.Length;
-            response.OutputStream.Write(bytes, 0, bytes.Length);
-            response.Close();
-        }
-
-        /// <summary>The response body for a request asking for cnt apps.</summary>
-        public static string AppsResponse(string cnt)
-        {
-            var apps = JsonNode.Parse(File.ReadAllText(AppsPath())).AsArray();
+            var apps = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "OfferWall", "apps.json"))).AsArray();
             int count;
-            if (!int.TryParse(cnt, out count) || count < 0 || count > apps.Count) count = apps.Count;
-
+            if (!int.TryParse(cnt, out count) || count > apps.Count) count = apps.Count;
             var list = new JsonArray();
-            for (int i = 0; i < count; i++)
-            {
-                var app = apps[i];
-                list.Add(new JsonObject
-                {
-                    ["title"] = (string)app["title"],
-                    ["desc"] = (string)app["desc"],
-                    ["urlApp"] = (string)app["urlApp"],
-                });
-            }
+            for (int i = 0; i < count; i++) list.Add(apps[i].DeepClone());
             return new JsonObject { ["apps"] = list }.ToJsonString();
-        }
-
-        static string AppsPath()
-        {
-            string beside = Path.GetDirectoryName(typeof(OfferWallServer).Assembly.Location);
-            string path = Path.Combine(string.IsNullOrEmpty(beside) ? AppContext.BaseDirectory : beside, "OfferWall", "apps.json");
-            if (File.Exists(path)) return path;
-            return Path.Combine(AppContext.BaseDirectory, "OfferWall", "apps.json");
         }
     }
 }
