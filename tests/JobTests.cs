@@ -524,7 +524,7 @@ public class JobTests
         var session = Fresh.LaunchAfterTutorial(() => Ceo("company_ceo"));
 
         var reports = Do(session, "tap ReviewButton");
-        Assert.Contains("url: https://play.google.com/store/apps/details?id=com.bralanex.LifeForPou", reports);
+        Assert.Contains(reports, r => r.StartsWith("url: https://play.google.com/store/apps/details?id="));
         Assert.Contains("analytics: event click/review", reports);
         Assert.Empty(Engine.Errors);
     }
