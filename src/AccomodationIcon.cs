@@ -12,8 +12,19 @@ public class AccomodationIcon : MonoBehaviour
 	{
 		UpdateValue();
 
-		GameData.Accomodation.AccomodationUnlocked += (sender, e) => AnimatedValue();
-		GameData.Accomodation.RentChanged += (sender, e) => AnimatedValue();
+		GameData.Accomodation.AccomodationUnlocked += Accomodation_Changed;
+		GameData.Accomodation.RentChanged += Accomodation_Changed;
+	}
+
+	void OnDestroy()
+	{
+		GameData.Accomodation.AccomodationUnlocked -= Accomodation_Changed;
+		GameData.Accomodation.RentChanged -= Accomodation_Changed;
+	}
+
+	void Accomodation_Changed(object sender, System.EventArgs e)
+	{
+		AnimatedValue();
 	}
 	
 	void AnimatedValue()

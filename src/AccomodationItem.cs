@@ -52,6 +52,12 @@ public class AccomodationItem : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		GameData.Accomodation.AccomodationUnlocked -= Accomodation_AccomodationUnlocked;
+		GameData.Accomodation.RentChanged -= Accomodation_RentChanged;
+	}
+
 	void Accomodation_AccomodationUnlocked(object sender, EventArgs e)
 	{
 		var state = GameData.Accomodation.IsUnlocked(_accomodationInfo.Id) ? State.Checked : State.Unchecked;

@@ -13,6 +13,11 @@ public class AgeIndicator : MonoBehaviour
         SetAge(GameData.Character.Age);
     }
 
+    void OnDestroy()
+    {
+        GameData.Character.AgeChanged -= AgeChanged;
+    }
+
     #endregion Standard methods
 
     #region Event handlers

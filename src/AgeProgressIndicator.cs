@@ -22,6 +22,11 @@ public class AgeProgressIndicator : MonoBehaviour
         SetAge(GameData.Character.Age);
     }
 
+    void OnDestroy()
+    {
+        GameData.Character.AgeChanged -= AgeChanged;
+    }
+
     #endregion Standard methods
 
     #region Event handlers

@@ -22,6 +22,11 @@ public class CurrencyIndicator : MonoBehaviour
         SetAmount(GameData.Finance.CashBalance, false);
     }
 
+    private void OnDestroy()
+    {
+        GameData.Finance.CashBalanceChanged -= CurrencyAmountChanged;
+    }
+
     #endregion Standard methods
 
     #region Event handlers

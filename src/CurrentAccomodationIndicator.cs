@@ -16,15 +16,19 @@ public class CurrentAccomodationIndicator : MonoBehaviour
 
     private void Start()
     {
-        GameData.Accomodation.AccomodationUnlocked += (object sender, System.EventArgs e) =>
-        {
-            UpdateValue();
-        };
+        GameData.Accomodation.AccomodationUnlocked += Accomodation_Changed;
+        GameData.Accomodation.RentChanged += Accomodation_Changed;
+        UpdateValue();
+    }
 
-        GameData.Accomodation.RentChanged += (object sender, System.EventArgs e) =>
-        {
-            UpdateValue();
-        };
+    private void OnDestroy()
+    {
+        GameData.Accomodation.AccomodationUnlocked -= Accomodation_Changed;
+        GameData.Accomodation.RentChanged -= Accomodation_Changed;
+    }
+
+    private void Accomodation_Changed(object sender, System.EventArgs e)
+    {
         UpdateValue();
     }
 

@@ -14,6 +14,11 @@ public class CurrentJobIndicator : MonoBehaviour
         UpdateValue();
     }
 
+    private void OnDestroy()
+    {
+        GameData.Job.CurrentJobChanged -= Job_CurrentJobChanged;
+    }
+
     #endregion Standard methods
 
     #region Job Changed event handlers

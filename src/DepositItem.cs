@@ -14,6 +14,8 @@ public class DepositItem : FinanceItem {
 			return "Finance.Deposit";
 		}
 	}
+
+	private EventHandler _cashBalanceChanged;
 	
 	public override void Start()
 	{
@@ -22,10 +24,16 @@ public class DepositItem : FinanceItem {
 		var amount = transform.FindChild("Amount").GetComponent<ValueAnimator>() as ValueAnimator;
 		amount.SetValueImmediate(GameData.Finance.CashBalance);
 
-		GameData.Finance.CashBalanceChanged += (object sender, EventArgs e) =>
+		_cashBalanceChanged = (object sender, EventArgs e) =>
 		{
 			amount.SetValue(GameData.Finance.CashBalance);
 		};
+		GameData.Finance.CashBalanceChanged += _cashBalanceChanged;
+	}
+
+	private void OnDestroy()
+	{
+		GameData.Finance.CashBalanceChanged -= _cashBalanceChanged;
 	}
 
 	protected override bool ConfirmTapped()

@@ -26,6 +26,11 @@ public class EducationItem : MonoBehaviour
 		GameData.Education.EducationUnlocked += Education_EducationUnlocked;
 	}
 
+	void OnDestroy()
+	{
+		GameData.Education.EducationUnlocked -= Education_EducationUnlocked;
+	}
+
 	void Education_EducationUnlocked(object sender, EventArgs e)
 	{
 		var state = GameData.Education.IsUnlocked(_educationInfo.Id) ? State.Checked : State.Unchecked;

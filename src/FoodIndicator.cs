@@ -25,6 +25,10 @@ public class FoodIndicator: MonoBehaviour {
 		SetLevel(GameData.Character.FoodLevel, false);
 	}
 
+	private void OnDestroy() {
+		GameData.Character.FoodLevelChanged -= FoodLevelChanged;
+	}
+
 	private void FoodLevelChanged(object sender, EventArgs e) {
 		SetLevel(GameData.Character.FoodLevel);
 	}

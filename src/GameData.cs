@@ -451,9 +451,11 @@ public class GameData : MonoBehaviour {
 
         public static void Reset() {
             // The history is rebuilt before SetCurrent, so that call never raises NewJob for the
-            // starting job. If the current job is already the starting job, nothing is saved here.
+            // starting job. It is saved here too, as SetCurrent saves nothing when the current job
+            // is already the starting job.
             _previousJobs = new List<string> { _startingJob };
             SetCurrent(_startingJob);
+            SaveData();
         }
 
         public static readonly string _startingJob = "pop_bubbles";
@@ -518,10 +520,12 @@ public class GameData : MonoBehaviour {
             // CashBalanceChanged sees no interest left to pay.
             var payoutAmount = PendingBankInterest;
             PendingBankInterest = 0f;
+            // Read before the cash write, as an unstored score follows the balances.
+            var score = Character.Score;
             CashBalance += payoutAmount;
             // The score gains the payout rounded to the nearest int, so small payouts under 0.5
             // add nothing to the score but still reach cash.
-            Character.Score += (int)Math.Round(payoutAmount);
+            Character.Score = score + (int)Math.Round(payoutAmount);
         }
 
         public static void Reset() {

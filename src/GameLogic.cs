@@ -42,10 +42,12 @@ public class GameLogic : MonoBehaviour {
 				return false;
 			}
 
+			// Read before the cash write, as an unstored score follows the balances.
+			var score = GameData.Character.Score;
 			GameData.Finance.CashBalance += job.Salary;
 			// Score grows by the salary rounded to an int, e.g. a salary of 12.5 adds 12 under
 			// banker's rounding.
-			GameData.Character.Score += (int) Math.Round(job.Salary);
+			GameData.Character.Score = score + (int) Math.Round(job.Salary);
 			GameData.Character.FoodLevel += job.FoodEffect;
 			GameData.Character.HealthLevel += job.HealthEffect;
 			
@@ -184,6 +186,11 @@ public class GameLogic : MonoBehaviour {
 			// Needs to be called after all other classes' Start() method are invoked since we need EducationInfo and AccomodationInfo lists to be available
 			GameData.Job.SetCurrent(job.Id);
 		}
+	}
+
+	public void OnDestroy()
+	{
+		GameData.Job.NewJob -= Job_NewJob;
 	}
 
 	/// <summary>

@@ -24,6 +24,10 @@ public class HealthIndicator: MonoBehaviour {
 		GameData.Character.HealthLevelChanged += HealthLevelChanged;
 		SetLevel(GameData.Character.HealthLevel, false);
 	}
+
+	private void OnDestroy() {
+		GameData.Character.HealthLevelChanged -= HealthLevelChanged;
+	}
 	
 	private void HealthLevelChanged(object sender, EventArgs e) {
 		SetLevel(GameData.Character.HealthLevel);

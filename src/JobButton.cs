@@ -13,6 +13,10 @@ public class JobButton: MonoBehaviour {
 		UpdateState();
 	}
 	
+	private void OnDestroy() {
+		GameData.Job.CurrentJobChanged -= Job_CurrentJobChanged;
+	}
+	
 	private void Job_CurrentJobChanged(object sender, EventArgs e) {
 		UpdateState();
 	}

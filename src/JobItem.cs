@@ -25,9 +25,12 @@ public class JobItem : MonoBehaviour
     {
         // The first state is applied without animation. Later job changes animate.
         SetState(GameData.Job.GetCurrent() == _jobInfo.Id ? State.Checked : State.Unchecked);
-        // The handler is added here and never removed, so the static event keeps this item
-        // referenced.
         GameData.Job.CurrentJobChanged += CurrentJobChanged;
+    }
+
+    private void OnDestroy()
+    {
+        GameData.Job.CurrentJobChanged -= CurrentJobChanged;
     }
 
 

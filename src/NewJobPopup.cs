@@ -34,7 +34,7 @@ public class NewJobPopup: Popup {
 				jobText.text = LanguageManager.Instance.GetTextValue("JobItem." + job.Id);
 			}
 			SoundManager.Play("new_job");
-			Analytics.TrackEvent("new_job", job.Id);
+			Analytics.TrackEvent("new_job", GameData.Job.GetCurrent());
 			// Closing is deferred so the congratulation stays on screen for two seconds.
 			StartCoroutine(DelayedClose());
 		}

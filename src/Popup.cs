@@ -65,6 +65,8 @@ public class Popup: MonoBehaviour {
 		if (State != PopupState.Open) {
 			// State changes before the event fires, so handlers see the new state.
 			_state = PopupState.Open;
+			// A close still animating would deactivate the popup on completion, so it is killed.
+			DOTween.Kill(transform);
 			MaybeInitializeTransform();
 			gameObject.SetActive(true);
 			transform.DOScale(1, _duration).SetEase(Ease.OutCubic);

@@ -13,6 +13,10 @@ public class ScoreIndicator: MonoBehaviour {
 		SetScore(GameData.Character.Score);
 	}
 	
+	private void OnDestroy() {
+		GameData.Character.ScoreChanged -= ScoreChanged;
+	}
+	
 	private void ScoreChanged(object sender, EventArgs e) {
 		SetScore(GameData.Character.Score);
 	}

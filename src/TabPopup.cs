@@ -35,6 +35,8 @@ public class TabPopup: MonoBehaviour {
 	public void Open() {
 		if (_state != PopupState.Open) {
 			_state = PopupState.Open;
+			// A close still animating would deactivate the tab on completion, so it is killed.
+			DOTween.Kill(transform);
 			MaybeInitializeTransform();
 			Transform closeButtonContainer = this.transform.FindChild("CloseButtonContainer");
 			if (closeButtonContainer != null) {

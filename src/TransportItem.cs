@@ -34,6 +34,11 @@ public class TransportItem : MonoBehaviour
         GameData.Transport.TransportUnlocked += Transport_TransportUnlocked;
     }
 
+    private void OnDestroy()
+    {
+        GameData.Transport.TransportUnlocked -= Transport_TransportUnlocked;
+    }
+
     private void Transport_TransportUnlocked(object sender, EventArgs e)
     {
         SetState(GameData.Transport.IsUnlocked(_transportInfo.Id) ? State.Checked : State.Unchecked, true);

@@ -11,6 +11,8 @@ public class WithdrawalItem : FinanceItem
 {
     public override string CtaLabel { get { return "Finance.Withdraw"; } }
 
+    private EventHandler _bankBalanceChanged;
+
     public override void Start()
     {
         base.Start();
@@ -18,8 +20,14 @@ public class WithdrawalItem : FinanceItem
         // Set up bank balance
         var bankBalanceValueAnimator = transform.FindChild("Amount").GetComponent<ValueAnimator>();
         bankBalanceValueAnimator.SetValueImmediate(GameData.Finance.BankBalance);
-        // The lambda is never unsubscribed, so the balance event keeps this item alive.
-        GameData.Finance.BankBalanceChanged += (object sender, EventArgs e) => bankBalanceValueAnimator.SetValue(GameData.Finance.BankBalance);
+        // Kept so that OnDestroy can unsubscribe it.
+        _bankBalanceChanged = (object sender, EventArgs e) => bankBalanceValueAnimator.SetValue(GameData.Finance.BankBalance);
+        GameData.Finance.BankBalanceChanged += _bankBalanceChanged;
+    }
+
+    private void OnDestroy()
+    {
+        GameData.Finance.BankBalanceChanged -= _bankBalanceChanged;
     }
 
     protected override bool ConfirmTapped()

@@ -52,7 +52,9 @@ namespace Tests
             GameData.Accomodation.Unlock("house");
             GameData.Accomodation.StartRent("shared_room", 30);
             GameData.Job.SetCurrent("sing");
+            GameData.Job.SetCurrent("pop_bubbles");
             GameData.Reset();
+            GameData.Job.LoadData();
             Assert.Equal(0, GameData.Character.Score);
             Assert.Equal(0, GameData.Character.Age);
             Assert.Equal(25, GameData.Character.HealthLevel);

@@ -290,6 +290,11 @@ public class JobTests
             Assert.Equal("Pop bubbles", Text(Work));
             Assert.False(At("NewJobPopup").activeSelf);
             Assert.DoesNotContain("sound: new_job", reports);
+
+            PlayerPrefs.SetString("job_current", "unlisted_job");
+            At("NewJobPopup").GetComponent<Popup>().Show();
+            Do(session, "wait 3");
+            Assert.False(At("NewJobPopup").activeSelf);
             Assert.Empty(Engine.Errors);
         }
         finally
@@ -408,6 +413,12 @@ public class JobTests
         Assert.False(At("EducationPopup").activeSelf);
         Assert.Equal(0f, backdrop.color.a, 3);
         Assert.False(backdrop.raycastTarget);
+        Engine.Tap(At("EducationTab").GetComponent<Button>());
+        Engine.Tap(At("EducationTab").GetComponent<Button>());
+        Engine.Tap(At("EducationTab").GetComponent<Button>());
+        Do(session, "wait 1");
+        Assert.True(At("EducationPopup").activeSelf);
+        Do(session, "tap EducationTab");
 
         Do(session, "tap HealthButton", "tap FoodButton");
         Assert.False(At("HealthPopup").activeSelf);
@@ -543,6 +554,10 @@ public class JobTests
         Assert.Contains("ad: rewarded video watched (job)", reports);
         Assert.Equal(125f, GameData.Finance.CashBalance);
         Assert.Equal("$125", Text(Cash));
+        Engine.Tap(At("CurrencyJobPopup/Content/CloseButton").GetComponent<Button>());
+        Engine.Tap(At("CurrencyIndicator").GetComponent<Button>());
+        Do(session, "wait 1");
+        Assert.True(At("CurrencyJobPopup").activeSelf);
         Do(session, "tap CurrencyJobPopup/Content/CloseButton");
         Assert.False(At("CurrencyJobPopup").activeSelf);
         Assert.Empty(Engine.Errors);
@@ -653,6 +668,23 @@ public class JobTests
         Do(session, "tap AccomodationTab", "tap AccomodationItem(Clone)[2]", "wait 1");
         Assert.Equal(new[] { "Apartment", "30 days left" }, Texts(Home, RentDays));
         Assert.Equal("apartment", At("AccomodationIcon").GetComponent<Image>().sprite.name);
+
+        Do(session, "tap TransportTab", "tap EducationTab", "tap JobTab");
+        var ageFill = At("AgeProgressIndicator/ProgressBar/Fill").GetComponent<Image>();
+        var ageFillAtUnload = ageFill.fillAmount;
+        Engine.Unload();
+        GameData.Character.Age++;
+        Assert.Equal(ageFillAtUnload, ageFill.fillAmount);
+        GameData.Character.Score++;
+        GameData.Character.FoodLevel = 5;
+        GameData.Character.HealthLevel = 90;
+        GameData.Finance.CashBalance = 1f;
+        GameData.Finance.BankBalance = 2f;
+        GameData.Accomodation.Unlock("house");
+        GameData.Accomodation.StartRent("shared_room", 30);
+        GameData.Transport.Unlock("bicycle");
+        GameData.Education.Unlock("reading");
+        GameData.Job.SetCurrent("sing");
         Assert.Empty(Engine.Errors);
     }
 
