@@ -16,6 +16,7 @@ public class FoodTutorialItem : TutorialItem
 
     private Transform _handTransform;
     private Transform _calloutTransform;
+    private Sequence _handSequence;
 
     public override void Show()
     {
@@ -27,11 +28,11 @@ public class FoodTutorialItem : TutorialItem
         _calloutTransform = transform.FindChild("Callout");
         
         // create hand bounce
-        var handSeq = DOTween.Sequence();
-        handSeq.Append(_handTransform.DOBlendableMoveBy(new Vector3(-0.1f, _deltaMove, 0), 1f));
-        handSeq.Append(_handTransform.DOBlendableMoveBy(new Vector3(0.1f, -_deltaMove, 0), 1f));
-        // -1 loops forever; the sequence is never killed here, so it keeps running after Hide.
-        handSeq.SetLoops(-1);
+        _handSequence = DOTween.Sequence();
+        _handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(-0.1f, _deltaMove, 0), 1f));
+        _handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(0.1f, -_deltaMove, 0), 1f));
+        // -1 loops forever; the sequence runs until Hide kills it.
+        _handSequence.SetLoops(-1);
         
         // show hand
         _handTransform.localScale = Vector3.zero;
@@ -51,6 +52,7 @@ public class FoodTutorialItem : TutorialItem
 
     public override void Hide()
     {
+        _handSequence.Kill();
         _calloutTransform.DOScale(0f, _deltaMove);
 
         // hide hand   

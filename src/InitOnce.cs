@@ -148,7 +148,7 @@ public class InitOnce : MonoBehaviour
 
 		// Lifts the container bottom by the banner height; this height is zero when no banner is
 		// shown.
-		Vector2 containerMinOffset = new Vector2(container.offsetMax.x, bannerHeight * coordinateRate);
+		Vector2 containerMinOffset = new Vector2(container.offsetMin.x, bannerHeight * coordinateRate);
 
 		if (container.offsetMin != containerMinOffset)
 		{

@@ -26,6 +26,7 @@ public class TapListItemTutorialItem : TutorialItem
 
     private Transform _handTransform;
     private Transform _calloutTransform;
+    private Sequence _handSequence;
 
     #endregion Member Variables
 
@@ -41,10 +42,10 @@ public class TapListItemTutorialItem : TutorialItem
         // Hand
         _handTransform.localScale = Vector2.zero;
         _handTransform.DOScale(Vector3.one, _deltaMove);
-        Sequence handSequence = DOTween.Sequence();
-        handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(-0.04f, _deltaMove, 0), 1f));
-        handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(0.04f, -_deltaMove, 0), 1f));
-        handSequence.SetLoops(-1);
+        _handSequence = DOTween.Sequence();
+        _handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(-0.04f, _deltaMove, 0), 1f));
+        _handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(0.04f, -_deltaMove, 0), 1f));
+        _handSequence.SetLoops(-1);
 
         // Callout
         if (_calloutTransform != null)
@@ -66,6 +67,7 @@ public class TapListItemTutorialItem : TutorialItem
 
     public override void Hide()
     {
+        _handSequence.Kill();
         _handTransform.DOScale(0, _deltaMove);
         _handTransform.GetComponent<Image>().DOFade(0, _deltaMove);
 

@@ -18,6 +18,7 @@ public class WorkTutorialItem : TutorialItem
 
     private Transform _handTransform;
     private Transform _calloutTransform;
+    private Sequence _handSequence;
 
     #endregion Member Variables
 
@@ -31,10 +32,10 @@ public class WorkTutorialItem : TutorialItem
         _calloutTransform = transform.FindChild("Callout");
 
         // Hand
-        Sequence handSequence = DOTween.Sequence();
-        handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(-0.1f, _deltaMove, 0), 1f));
-        handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(0.1f, -_deltaMove, 0), 1f));
-        handSequence.SetLoops(-1);
+        _handSequence = DOTween.Sequence();
+        _handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(-0.1f, _deltaMove, 0), 1f));
+        _handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(0.1f, -_deltaMove, 0), 1f));
+        _handSequence.SetLoops(-1);
 
         SoundManager.Play("appear");
 
@@ -57,6 +58,7 @@ public class WorkTutorialItem : TutorialItem
 
     public override void Hide()
     {
+        _handSequence.Kill();
         _handTransform.DOScale(0, _deltaMove);
         _handTransform.GetComponent<Image>().DOFade(0, _deltaMove);
 
