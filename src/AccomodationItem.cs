@@ -121,13 +121,13 @@ public class AccomodationItem : MonoBehaviour
 
 	void UpdateRentalState(bool animated = false)
 	{
-		var checkmarkTransform = transform.FindChild("Content").FindChild("RentProgress");
+		var rentProgressTransform = transform.FindChild("Content").FindChild("RentProgress");
 		var isRenting = GameData.Accomodation.IsRenting(_accomodationInfo.Id);
-		checkmarkTransform.gameObject.SetActive(isRenting);
+		rentProgressTransform.gameObject.SetActive(isRenting);
 
 		if (isRenting)
 		{
-			var fill = checkmarkTransform.FindChild("Fill").GetComponent<Image>();
+			var fill = rentProgressTransform.FindChild("Fill").GetComponent<Image>();
 			// Shows the days left as a fraction of a 30-day rent, e.g. 15 remaining gives a fill
 			// of 0.5.
 			fill.fillAmount = GameData.Accomodation.RentRemaining(_accomodationInfo.Id) / 30f;

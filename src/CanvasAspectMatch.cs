@@ -35,15 +35,15 @@ public class CanvasAspectMatch : MonoBehaviour {
         {
             float aspect = (float)Screen.width / (float)Screen.height;
 
-            float mach;
+            float match;
 
             // Example: 9:16 gives aspect 0.5625, so t = 0.0625 / 0.3 ≈ 0.21 and match ≈ 0.19.
             // Narrower screens match width (0), and 0.8 or wider match height (1).
-            if (aspect <= minAspect) mach = 0;
-            else if (aspect >= maxAspect) mach = 1;
-            else mach = Mathf.Lerp(0, 0.9f, (aspect - minAspect) / (maxAspect - minAspect));
+            if (aspect <= minAspect) match = 0;
+            else if (aspect >= maxAspect) match = 1;
+            else match = Mathf.Lerp(0, 0.9f, (aspect - minAspect) / (maxAspect - minAspect));
             
-            canvasGO.GetComponent<CanvasScaler>().matchWidthOrHeight = mach;
+            canvasGO.GetComponent<CanvasScaler>().matchWidthOrHeight = match;
         }
     }
 }

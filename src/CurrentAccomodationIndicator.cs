@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class CurrentAccomodationIndicator : MonoBehaviour
 {
-    #region Inspector Varibles
+    #region Inspector Variables
 
     public Text AccomodationName;
     public GameObject RemainingRentContainer;

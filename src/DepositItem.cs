@@ -40,10 +40,10 @@ public class DepositItem : FinanceItem {
 	{
 		// Clamps the input to the range from zero to cash, e.g. an input of 500 with 300 cash
 		// deposits 300, and a negative input deposits 0.
-		var depositLimit = Math.Min(Math.Max(InputValue, 0), GameData.Finance.CashBalance);
+		var depositAmount = Math.Min(Math.Max(InputValue, 0), GameData.Finance.CashBalance);
 
-		GameData.Finance.BankBalance += depositLimit;
-		GameData.Finance.CashBalance -= depositLimit;
+		GameData.Finance.BankBalance += depositAmount;
+		GameData.Finance.CashBalance -= depositAmount;
 
 		Analytics.TrackEvent("finance", "deposit", null);
 		SoundManager.Play("finance");

@@ -19,8 +19,8 @@ public class FinancePopup : MonoBehaviour
     private void Awake()
     {
         GetComponent<TabPopup>().StateChanged += FinancePopup_StateChanged;
-        DepositItem.StateChanged += BankItem_StateChanged;
-        WithdrawalItem.StateChanged += CashItem_StateChanged;
+        DepositItem.StateChanged += DepositItem_StateChanged;
+        WithdrawalItem.StateChanged += WithdrawalItem_StateChanged;
 
         Text interestHeadingValue = transform.FindChild("Content").FindChild("InterestHeadingValue").GetComponent<Text>();
         string formatString = LanguageManager.Instance.GetTextValue("Finance.Heading2");
@@ -41,7 +41,7 @@ public class FinancePopup : MonoBehaviour
         }
     }
 
-    private void BankItem_StateChanged(object sender, System.EventArgs e)
+    private void DepositItem_StateChanged(object sender, System.EventArgs e)
     {
         // Only one of deposit or withdrawal may be open; opening one cancels the other.
         if (DepositItem.State == FinanceItem.ItemState.Open)
@@ -50,7 +50,7 @@ public class FinancePopup : MonoBehaviour
         }
     }
 
-    private void CashItem_StateChanged(object sender, System.EventArgs e)
+    private void WithdrawalItem_StateChanged(object sender, System.EventArgs e)
     {
         if (WithdrawalItem.State == FinanceItem.ItemState.Open)
         {

@@ -65,7 +65,7 @@ public class OpenTabTutorialItem : TutorialItem
 
         // Subscribed on every Show; the handler unsubscribes itself only after the popup is
         // Open, so showing this item twice without that would add the handler twice.
-        Popup.StateChanged += JobPopup_StateChanged;
+        Popup.StateChanged += Popup_StateChanged;
     }
 
     public override void Hide()
@@ -92,11 +92,11 @@ public class OpenTabTutorialItem : TutorialItem
 
     #region Event handlers
 
-    void JobPopup_StateChanged(object sender, System.EventArgs e)
+    void Popup_StateChanged(object sender, System.EventArgs e)
     {
         if (Popup.State == TabPopup.PopupState.Open)
         {
-            Popup.StateChanged -= JobPopup_StateChanged;
+            Popup.StateChanged -= Popup_StateChanged;
             // Next is ignored while the controller is still showing or hiding a step.
             TutorialController.Instance.Next();
         }

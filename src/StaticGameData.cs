@@ -210,8 +210,8 @@ public class StaticGameData : MonoBehaviour
                 contractTypeEnum = AccomodationInfo.ContractTypeEnum.Rent;
             }
             
-            var foodInfo = new AccomodationInfo(id, level, iconSource, displayName, contractTypeEnum, cost);
-            _accomodationInfoList.Add(foodInfo);
+            var accomodationInfo = new AccomodationInfo(id, level, iconSource, displayName, contractTypeEnum, cost);
+            _accomodationInfoList.Add(accomodationInfo);
         }
     }
     
@@ -219,8 +219,8 @@ public class StaticGameData : MonoBehaviour
     {
         _jobInfoList = new List<JobInfo>();
         
-        var educationData = (TextAsset)Resources.Load("job", typeof(TextAsset));
-        var dataJsonObject = new JSONObject(educationData.text);
+        var jobData = (TextAsset)Resources.Load("job", typeof(TextAsset));
+        var dataJsonObject = new JSONObject(jobData.text);
         
         foreach (JSONObject recordJsonObject in dataJsonObject.list)
         {
@@ -241,9 +241,9 @@ public class StaticGameData : MonoBehaviour
             if (educationRequirementsJsonObject != null)
             {
                 // Each entry is expected to be a JSON string; its .str value is taken as an id.
-                foreach (JSONObject recordJobEduJsonObject in educationRequirementsJsonObject.list)
+                foreach (JSONObject requirementJsonObject in educationRequirementsJsonObject.list)
                 {
-                    educationRequirements.Add(recordJobEduJsonObject.str);
+                    educationRequirements.Add(requirementJsonObject.str);
                 }
             }
             
@@ -251,9 +251,9 @@ public class StaticGameData : MonoBehaviour
             var transportRequirementsJsonObject = recordJsonObject.GetField("transportRequirements");
             if (transportRequirementsJsonObject != null)
             {
-                foreach (JSONObject recordJobEduJsonObject in transportRequirementsJsonObject.list)
+                foreach (JSONObject requirementJsonObject in transportRequirementsJsonObject.list)
                 {
-                    transportRequirements.Add(recordJobEduJsonObject.str);
+                    transportRequirements.Add(requirementJsonObject.str);
                 }
             }
             
@@ -285,9 +285,9 @@ public class StaticGameData : MonoBehaviour
             var educationRequirementsJsonObject = recordJsonObject.GetField("educationRequirements");
             if (educationRequirementsJsonObject != null)
             {
-                foreach (JSONObject recordJobEduJsonObject in educationRequirementsJsonObject.list)
+                foreach (JSONObject requirementJsonObject in educationRequirementsJsonObject.list)
                 {
-                    educationRequirements.Add(recordJobEduJsonObject.str);
+                    educationRequirements.Add(requirementJsonObject.str);
                 }
             }
 

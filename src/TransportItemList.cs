@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds one row per entry of StaticGameData.TransportInfoList. The loop variable name does not
-/// affect behaviour.
+/// Builds one row per entry of StaticGameData.TransportInfoList, in list order.
 /// </summary>
 public class TransportItemList : MonoBehaviour
 {
@@ -10,11 +9,11 @@ public class TransportItemList : MonoBehaviour
 
     private void Start()
     {
-        foreach (var jobInfo in StaticGameData.TransportInfoList)
+        foreach (var transportInfo in StaticGameData.TransportInfoList)
         {
             var transportItem = Instantiate(TransportItemPrefab);
             transportItem.transform.SetParent(transform, false);
-            transportItem.SetData(jobInfo);
+            transportItem.SetData(transportInfo);
         }
     }
 }
