@@ -130,7 +130,7 @@ public class AccomodationItem : MonoBehaviour
 			var fill = rentProgressTransform.FindChild("Fill").GetComponent<Image>();
 			// Shows the days left as a fraction of a 30-day rent, e.g. 15 remaining gives a fill
 			// of 0.5.
-			fill.fillAmount = GameData.Accomodation.RentRemaining(_accomodationInfo.Id) / 30f;
+			fill.fillAmount = GameData.Accomodation.RentRemaining(_accomodationInfo.Id) / (float)GameData.Accomodation.RentDuration;
 		}
 
 		var state = isRenting ? State.Checked : State.Unchecked;
@@ -168,13 +168,11 @@ public class AccomodationItem : MonoBehaviour
 				if (GameData.Finance.CashBalance >= _accomodationInfo.Cost)
 				{
 					GameData.Finance.CashBalance -= _accomodationInfo.Cost;
-					// The 30 days here must match the divisor used for the progress fill and the
-					// day count shown in the toast.
-					GameData.Accomodation.StartRent(_accomodationInfo.Id, 30);
+					GameData.Accomodation.StartRent(_accomodationInfo.Id, GameData.Accomodation.RentDuration);
 					UpdateRentalState();
 
 					var message = LanguageManager.Instance.GetTextValue("Toast.RentPaid");
-					ToastController.ShowToast(string.Format(message, LanguageManager.Instance.GetTextValue("AccomodationItem." + _accomodationInfo.Id), 30));
+					ToastController.ShowToast(string.Format(message, LanguageManager.Instance.GetTextValue("AccomodationItem." + _accomodationInfo.Id), GameData.Accomodation.RentDuration));
 					SoundManager.Play("rent");
 				}
 				else

@@ -44,7 +44,7 @@ public class AgeProgressIndicator : MonoBehaviour
     {
         // Progress runs over 60 years of 365 days; for example age 10950 fills 0.5. Ages beyond
         // that give values above 1.
-        float fillAmount = GameData.Character.Age / (60f * 365);
+        float fillAmount = GameData.Character.Age / (float)GameData.Character.LifetimeAge;
 
         _progressFillImage.fillAmount = fillAmount;
     }
@@ -56,7 +56,7 @@ public class AgeProgressIndicator : MonoBehaviour
     public void Tapped()
     {
         // Clamped so a character past 60 years gets 0 rather than a negative count.
-        int remainingDays = System.Math.Max((60 * 365) - GameData.Character.Age, 0);
+        int remainingDays = System.Math.Max(GameData.Character.LifetimeAge - GameData.Character.Age, 0);
 
         int years = remainingDays / 365;
         int days = remainingDays % 365;

@@ -71,7 +71,7 @@ public class GameLogic : MonoBehaviour {
 
 		// Payout happens on days whose Age is a multiple of 30, including Age 0, and only if the
 		// pending interest rounds to at least one.
-		if (GameData.Character.Age % 30 == 0 && Math.Round(GameData.Finance.PendingBankInterest) > 0)
+		if (GameData.Character.Age % GameData.Finance.InterestPayoutPeriod == 0 && Math.Round(GameData.Finance.PendingBankInterest) > 0)
 		{
 			var message = LanguageManager.Instance.GetTextValue("Toast.ReceivedBankInterest");
 			ToastController.ShowToast(string.Format(message, GameData.Finance.PendingBankInterest));

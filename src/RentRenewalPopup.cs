@@ -43,8 +43,8 @@ public class RentRenewalPopup: Popup {
 		// The renewal goes through only if the cash covers the full cost; otherwise nothing
 		// changes.
 		if (accomodation != null && accomodation.Cost <= GameData.Finance.CashBalance) {
-			// Renews for 30; the cost is taken right after.
-			GameData.Accomodation.StartRent(_rentId, 30);
+			// Renews for a full rent period; the cost is taken right after.
+			GameData.Accomodation.StartRent(_rentId, GameData.Accomodation.RentDuration);
 			GameData.Finance.CashBalance -= accomodation.Cost;
 			SoundManager.Play("rent");
 		}
