@@ -28,7 +28,7 @@ public class AccomodationItem : MonoBehaviour
 				return new Color(141 / 255f, 219 / 255f, 141 / 255f);
 			}
 
-			return new Color(183 / 255f, 225 / 255f, 1 / 1f);
+			return new Color(183 / 255f, 225 / 255f, 1f);
 		}
 	}
 

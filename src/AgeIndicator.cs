@@ -34,7 +34,7 @@ public class AgeIndicator : MonoBehaviour
     private void SetAge(int age)
     {
         // Age is counted in days; for example 7665 gives 21 years and 0 days.
-        int years = (int)age / 365;
+        int years = age / 365;
         int days = age % 365;
 
         // The localized format gets years as {0} and days as {1}.

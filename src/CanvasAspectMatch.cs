@@ -33,7 +33,7 @@ public class CanvasAspectMatch : MonoBehaviour {
 
         if (canvasGO != null)
         {
-            float aspect = (float)Screen.width / (float)Screen.height;
+            float aspect = (float)Screen.width / Screen.height;
 
             float match;
 

@@ -21,7 +21,7 @@ public class DepositItem : FinanceItem {
 	{
 		base.Start();
 
-		var amount = transform.FindChild("Amount").GetComponent<ValueAnimator>() as ValueAnimator;
+		var amount = transform.FindChild("Amount").GetComponent<ValueAnimator>();
 		amount.SetValueImmediate(GameData.Finance.CashBalance);
 
 		_cashBalanceChanged = (object sender, EventArgs e) =>

@@ -16,7 +16,7 @@ public class EducationItem : MonoBehaviour
 	State _state = State.Unchecked;
 
 	Color _uncheckedColor = new Color(245 / 255f, 245 / 255f, 245 / 255f);
-	Color _checkedColor = new Color(183 / 255f, 225 / 255f, 1 / 1f);
+	Color _checkedColor = new Color(183 / 255f, 225 / 255f, 1f);
 
 	void Start()
 	{

@@ -37,9 +37,7 @@ public class HealthItem : MonoBehaviour
         {
             GameData.Finance.CashBalance -= _healthInfo.Cost;
 
-            var healthEffect = _healthInfo.HealthEffect;
-
-            GameLogic.BoostDay(0, healthEffect);
+            GameLogic.BoostDay(0, _healthInfo.HealthEffect);
             SoundManager.Play("health");
         }
         else

@@ -58,11 +58,11 @@ public class InitOnce : MonoBehaviour
 
 		// IsCompleted is also true for faulted or cancelled tasks, so activation can run after a
 		// failed fetch.
-		Firebase.RemoteConfig.FirebaseRemoteConfig.FetchAsync().ContinueWith(task =>
+		FirebaseRemoteConfig.FetchAsync().ContinueWith(task =>
 		{
 			if (task.IsCompleted)
 			{
-				Firebase.RemoteConfig.FirebaseRemoteConfig.ActivateFetched();
+				FirebaseRemoteConfig.ActivateFetched();
 			}
 		});
 
@@ -132,7 +132,7 @@ public class InitOnce : MonoBehaviour
 
 	void AdjustBannerArea()
 	{
-		var rect = new Rect();
+		Rect rect;
 		float bannerHeight = 0;
 		if (HZBannerAd.GetCurrentBannerDimensions(out rect))
 		{
@@ -140,11 +140,10 @@ public class InitOnce : MonoBehaviour
 		}
 
 		var container = GameObject.Find("Canvas/Container").GetComponent<RectTransform>();
-		float coordinateRate;
 		Vector2 referenceResolution = GameObject.Find("Canvas").GetComponent<CanvasScaler>().referenceResolution;
 		// Converts screen pixels to canvas units, e.g. a 1920 reference on a 960 pixel screen
 		// gives 2.
-		coordinateRate = referenceResolution.y / Screen.height;
+		float coordinateRate = referenceResolution.y / Screen.height;
 
 		// Lifts the container bottom by the banner height; this height is zero when no banner is
 		// shown.

@@ -41,8 +41,8 @@ public class OpenTabTutorialItem : TutorialItem
 
         // Hand
         Sequence handSequence = DOTween.Sequence();
-        handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(-0.04f, _deltaMove, 0), 1f));
-        handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(0.04f, -_deltaMove, 0), 1f));
+        handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(-0.04f, _deltaMove, 0), 1f));
+        handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(0.04f, -_deltaMove, 0), 1f));
         handSequence.SetLoops(-1);
 
         // Callout
@@ -52,7 +52,7 @@ public class OpenTabTutorialItem : TutorialItem
         // The fade starts at once while the scale waits CalloutDelay, so the callout can be fully
         // opaque at zero scale until the delay ends.
         DOTween.To(() => calloutCanvasGroup.alpha, value => { calloutCanvasGroup.alpha = value; }, 1.0f, _deltaMove);
-        _calloutTransform.transform.DOScale(1, _deltaMove)
+        _calloutTransform.DOScale(1, _deltaMove)
             .SetEase(Ease.OutBack)
             .SetDelay(CalloutDelay)
             .OnComplete(() =>

@@ -43,8 +43,8 @@ public class TapListItemTutorialItem : TutorialItem
         _handTransform.localScale = Vector2.zero;
         _handTransform.DOScale(Vector3.one, _deltaMove);
         _handSequence = DOTween.Sequence();
-        _handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(-0.04f, _deltaMove, 0), 1f));
-        _handSequence.Append(_handTransform.transform.DOBlendableMoveBy(new Vector3(0.04f, -_deltaMove, 0), 1f));
+        _handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(-0.04f, _deltaMove, 0), 1f));
+        _handSequence.Append(_handTransform.DOBlendableMoveBy(new Vector3(0.04f, -_deltaMove, 0), 1f));
         _handSequence.SetLoops(-1);
 
         // Callout
@@ -54,7 +54,7 @@ public class TapListItemTutorialItem : TutorialItem
             CanvasGroup calloutCanvasGroup = _calloutTransform.GetComponent<CanvasGroup>();
             calloutCanvasGroup.alpha = 0;
             DOTween.To(() => calloutCanvasGroup.alpha, value => { calloutCanvasGroup.alpha = value; }, 1.0f, _deltaMove);
-            _calloutTransform.transform.DOScale(1, _deltaMove)
+            _calloutTransform.DOScale(1, _deltaMove)
                 .SetEase(Ease.OutBack);
         }
 

@@ -21,10 +21,6 @@ public class TransportItem : MonoBehaviour
 
     enum State { Checked, Unchecked }
 
-    private void Awake()
-    {
-    }
-
     private void Start()
     {
         // The first state is applied without animation. Later unlocks animate.

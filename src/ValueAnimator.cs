@@ -58,7 +58,7 @@ public class ValueAnimator : MonoBehaviour {
 	private float normalizedTime(int step, int maxSteps) {
 		int d = (int) Mathf.Pow(2, maxSteps);
 		int n = step != 0 ? (int)Mathf.Pow(2, step) : 0;
-		return (float) n / (float) d;
+		return (float) n / d;
 	}
 
 	private IEnumerator AnimatedValueCoroutine(float value)
