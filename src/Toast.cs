@@ -39,8 +39,8 @@ public class Toast : MonoBehaviour
         // SetText first.
         _screenTime = Math.Max(1f, text.Length * 0.025f);
 
-        var height = UnityEngine.UI.LayoutUtility.GetPreferredHeight(TextLabel.GetComponent<RectTransform>());
-        var width = UnityEngine.UI.LayoutUtility.GetPreferredWidth(TextLabel.GetComponent<RectTransform>());
+        var height = LayoutUtility.GetPreferredHeight(TextLabel.GetComponent<RectTransform>());
+        var width = LayoutUtility.GetPreferredWidth(TextLabel.GetComponent<RectTransform>());
 
         var rect = GetComponent<RectTransform>();
 
